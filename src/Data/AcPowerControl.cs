@@ -5,8 +5,6 @@ namespace DalroVio.Data
     /// </summary>
     public class AcPowerControl : ScheduleControl
     {
-        private uint threshold;
-
         public AcPowerControl()
         {
             // the threshold falls back to 10 when it can't be read; a failed read is kept in LastError
@@ -16,17 +14,16 @@ namespace DalroVio.Data
             }
             LoadDays(caslWrap.Sunday_PeakShift, caslWrap.Monday_PeakShift, caslWrap.Tuesday_PeakShift, caslWrap.Wednesday_PeakShift,
                 caslWrap.Thursday_PeakShift, caslWrap.Friday_PeakShift, caslWrap.Saturday_PeakShift);
-            threshold = caslWrap.BatterySwichThreshold;
         }
 
         public uint MinimumThreshold { get { return 10; } }
 
         public uint Threshold
         {
-            get { return threshold; }
+            get { return caslWrap.BatterySwichThreshold; }
             set
             {
-                threshold = value;
+                caslWrap.BatterySwichThreshold = value;
                 OnPropertyChanged(nameof(Threshold));
             }
         }
