@@ -3,6 +3,7 @@ using System;
 using System.Collections;
 using System.Collections.Generic;
 using System.ComponentModel;
+using System.Globalization;
 using System.Linq;
 using System.Runtime.CompilerServices;
 using System.Windows;
@@ -120,7 +121,7 @@ namespace DalroVio.Data
             DaySettings[] days = new DaySettings[7];
             for (int day = 0; day < 7; day++)
             {
-                days[day] = enable[day] ? new DaySettings(start[day].ToString("HH:mm:ss"), end[day].ToString("HH:mm:ss")) : new DaySettings();
+                days[day] = enable[day] ? new DaySettings(start[day].ToString("HH:mm:ss", CultureInfo.InvariantCulture), end[day].ToString("HH:mm:ss", CultureInfo.InvariantCulture)) : new DaySettings();
             }
             return SaveSchedule(days) == 0;
         }
