@@ -425,9 +425,8 @@ namespace DalroVio
 
             try
             {
-                object theObject = xmlString;
                 CaslCommand CASL = new CaslCommandClass();
-                CASL.Set(PeakShiftCommandName, theObject);
+                CASL.Set(PeakShiftCommandName, xmlString);
                 Global.log.Verbose("SetPeakShiftInfo passed");
             }
             catch (COMException ex)
@@ -460,9 +459,8 @@ namespace DalroVio
 
             try
             {
-                object theObject = xmlString;
                 CaslCommand CASL = new CaslCommandClass();
-                CASL.Set(ChargingCommandName, theObject);
+                CASL.Set(ChargingCommandName, xmlString);
                 Global.log.Verbose("SetPeakShiftInfo passed");
 
             }
@@ -496,9 +494,8 @@ namespace DalroVio
 
             try
             {
-                object theObject = value;
                 CaslCommand CASL = new CaslCommandClass();
-                CASL.Set(BatterySwitchThresholdCommandName, theObject);
+                CASL.Set(BatterySwitchThresholdCommandName, value);
                 Global.log.Verbose("SetPeakShiftInfo passed");
                 _batterySwichThreshold = value;
             }
@@ -527,8 +524,6 @@ namespace DalroVio
         private string BuildXMLFileInput(string commandType, DaySettings sundayInput, DaySettings mondayInput, DaySettings tuesdayInput,
             DaySettings wednesdayInput, DaySettings thursdayInput, DaySettings fridayInput, DaySettings saturdayInput)
         {
-            //Create the xml documnet used for storing the new setting
-            XmlDocument setXml = new XmlDocument();
             string xmlString;
 
             string xmlParamStart;
@@ -613,7 +608,7 @@ namespace DalroVio
             else
             {
                 //For no peak shift enabled, give empty <Timespan/>
-                daySetStr = string.Format("<{0}><Timespan/></{1}>", dayOfWeek, dayOfWeek); ;
+                daySetStr = string.Format("<{0}><Timespan/></{1}>", dayOfWeek, dayOfWeek);
             }
             return daySetStr;
         }
