@@ -407,7 +407,7 @@ namespace DalroVio
         {
             int number;
             bool isNumber = int.TryParse(textSwitch.Text, out number);
-            if (!isNumber || ((number < 10) || (number > 99)))
+            if (!isNumber || ((number < ac.MinimumThreshold) || (number > 99)))
             {
                 textSwitch.Text = ac.MinimumThreshold.ToString();
             }
