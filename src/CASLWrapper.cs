@@ -38,16 +38,16 @@ namespace DalroVio
         public DaySettings Friday_Charging;
         public DaySettings Saturday_Charging;
 
-        private uint _batterySwichThreshold;
-        public uint BatterySwichThreshold
+        private uint _batterySwitchThreshold;
+        public uint BatterySwitchThreshold
         {
             get
             {
-                return _batterySwichThreshold;
+                return _batterySwitchThreshold;
             }
             set
             {
-                _batterySwichThreshold = value;
+                _batterySwitchThreshold = value;
             }
         }
         public bool? IsPowerControlEnabled
@@ -386,14 +386,14 @@ namespace DalroVio
             Global.log.TraceIn();
 
             error.LastErrorCode = (int)Error.ErrorCode.ERROR_SUCCESS;
-            _batterySwichThreshold = 10;
+            _batterySwitchThreshold = 10;
             try
             {
                 //Cass CASL API
                 object newValue = null;
                 var CASL = new CaslCommand();
                 CASL.Get(BatterySwitchThresholdCommandName, out newValue);
-                _batterySwichThreshold = (uint)newValue;
+                _batterySwitchThreshold = (uint)newValue;
             }
             catch (COMException ex)
             {
@@ -497,7 +497,7 @@ namespace DalroVio
                 CaslCommand CASL = new CaslCommandClass();
                 CASL.Set(BatterySwitchThresholdCommandName, value);
                 Global.log.Verbose("SetPeakShiftInfo passed");
-                _batterySwichThreshold = value;
+                _batterySwitchThreshold = value;
             }
             catch (COMException ex)
             {

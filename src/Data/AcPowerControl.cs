@@ -20,10 +20,10 @@ namespace DalroVio.Data
 
         public uint Threshold
         {
-            get { return caslWrap.BatterySwichThreshold; }
+            get { return caslWrap.BatterySwitchThreshold; }
             set
             {
-                caslWrap.BatterySwichThreshold = value;
+                caslWrap.BatterySwitchThreshold = value;
                 OnPropertyChanged(nameof(Threshold));
             }
         }

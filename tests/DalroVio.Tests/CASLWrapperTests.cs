@@ -64,7 +64,7 @@ namespace DalroVio.Tests
 
             CASLWrapper caslWrap = new CASLWrapper();
             Assert.Equal(0, caslWrap.GetBatterySwitchThresholdInfo());
-            Assert.Equal(25u, caslWrap.BatterySwichThreshold);
+            Assert.Equal(25u, caslWrap.BatterySwitchThreshold);
         }
 
         [Fact]
